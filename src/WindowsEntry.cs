@@ -48,7 +48,7 @@ internal static class WindowsEntry
     [STAThread]
     private static int Main(string[] args)
     {
-        string guide = AppDomain.CurrentDomain.BaseDirectory;
+        string launcherFolder = AppDomain.CurrentDomain.BaseDirectory;
         bool background = args.Length == 1 && args[0] == "-BackgroundTest";
         // A launch check hides the console window and suppresses the error box.
         bool checkLaunch = background || Environment.GetEnvironmentVariable("FLIGHTSIM_LAUNCH_CHECK") == "1";
@@ -62,9 +62,9 @@ internal static class WindowsEntry
             // launcher's folder.
             ProcessStartInfo start = new ProcessStartInfo
             {
-                WorkingDirectory = guide,
+                WorkingDirectory = launcherFolder,
                 UseShellExecute = false,
-                FileName = script ? Path.Combine(Environment.SystemDirectory, "cmd.exe") : Path.Combine(guide, "FlightSimRuntime.exe"),
+                FileName = script ? Path.Combine(Environment.SystemDirectory, "cmd.exe") : Path.Combine(launcherFolder, "FlightSimRuntime.exe"),
                 Arguments = script ? "/d /c .\\Start-Simulator.cmd" + (vrLaunch ? " -VR" : background ? " -BackgroundTest" : "") : string.Join(" ", args.Select(Quote)),
                 CreateNoWindow = checkLaunch
             };
